@@ -1,4 +1,4 @@
-namespace BRITEVEX
+namespace SM
 {
 	public partial class TasksGrid
 	{

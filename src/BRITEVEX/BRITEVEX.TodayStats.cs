@@ -1,4 +1,4 @@
-namespace BRITEVEX
+namespace SM
 {
 	public partial class TodayStats
 	{
@@ -17,7 +17,7 @@ namespace BRITEVEX
 		private global::Gtk.Label tDate;
 		private global::Gtk.ScrolledWindow scroller;
 		private global::Gtk.EventBox eventbox1;
-		private global::BRITEVEX.TasksGrid TasksGrid;
+		private global::SM.TasksGrid TasksGrid;
 		private global::Gtk.EventBox evePaused;
 		private global::Gtk.VBox vbox1;
 		private global::Gtk.Label lblPaused;
@@ -147,7 +147,7 @@ namespace BRITEVEX
 			this.eventbox1.Name = "eventbox1";
 			this.eventbox1.AboveChild = true;
 
-			this.TasksGrid = new global::BRITEVEX.TasksGrid ();
+			this.TasksGrid = new global::SM.TasksGrid ();
 			this.TasksGrid.Events = global::Gdk.EventMask.ButtonPressMask;
 			this.TasksGrid.Name = "TasksGrid";
 			this.eventbox1.Add (this.TasksGrid);

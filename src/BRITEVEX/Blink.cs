@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using NLog;
 
 
-namespace BRITEVEX
+namespace SM
 {
 	public class BlinkControl
 	{

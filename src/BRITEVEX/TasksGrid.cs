@@ -6,7 +6,7 @@ using System.Collections.ObjectModel;
 using NLog;
 
 
-namespace BRITEVEX
+namespace SM
 {
 	public class GridTaskStartInfo
 	{

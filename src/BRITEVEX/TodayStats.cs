@@ -7,9 +7,9 @@ using NLog;
 using Pango;
 using Gdk;
 
-using BRITEVEX.Impl.UI.Forms.Core;
+using SM.Impl.UI.Forms.Core;
 
-namespace BRITEVEX
+namespace SM
 {
 	[System.ComponentModel.ToolboxItem(true)]
 	public partial class TodayStats : Gtk.Bin

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Gtk;
 using NLog;
-using BRITEVEX.Impl.UI.Forms.Core;
-using BRITEVEX.Tools;
+using SM.Impl.UI.Forms.Core;
+using SM.Tools;
 
-namespace BRITEVEX
+namespace SM
 {
 	[System.ComponentModel.ToolboxItem(true)]
 	public class TrackingControl : Bin, ITrackingControl
@@ -274,6 +274,7 @@ namespace BRITEVEX
 				case TrackingControlState.Tracking:
 					NoteAndButtons.SetState(true, _currentNote, _currentProjectID); // isTracking
 					break;
+				case TrackingControlState.Inactive:
 				case TrackingControlState.Paused:
 					NoteAndButtons.SetState(false, _currentNote, _currentProjectID); // isTracking
 					break;

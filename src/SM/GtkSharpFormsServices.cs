@@ -20,6 +20,7 @@ public class GtkSharpFormsServices : IFormsServices
         _taskHistory = taskHistory;
         _settings = settings;
         Gtk.Application.Init();
+        UIThreadTool.UIThread = System.Threading.Thread.CurrentThread;
     }
 
     public IMainWindow CreateMainWindow()

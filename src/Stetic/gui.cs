@@ -17,6 +17,60 @@ namespace Stetic
 		}
 	}
 	
+	/// <summary>
+	/// Makes a Bin request its child's size and gives the child the Bin's allocation, which a
+	/// GTK 2 Bin does not do by itself.
+	/// </summary>
+	internal class BinContainer
+	{
+		private Gtk.Widget child;
+		private Gtk.UIManager uimanager;
+
+		public static BinContainer Attach (Gtk.Bin bin)
+		{
+			var bc = new BinContainer ();
+			bin.SizeRequested += bc.OnSizeRequested;
+			bin.SizeAllocated += bc.OnSizeAllocated;
+			bin.Added += bc.OnAdded;
+			return bc;
+		}
+
+		private void OnSizeRequested (object sender, Gtk.SizeRequestedArgs args)
+		{
+			if (child != null)
+				args.Requisition = child.SizeRequest ();
+		}
+
+		private void OnSizeAllocated (object sender, Gtk.SizeAllocatedArgs args)
+		{
+			if (child != null)
+				child.Allocation = args.Allocation;
+		}
+
+		private void OnAdded (object sender, Gtk.AddedArgs args)
+		{
+			child = args.Widget;
+		}
+
+		/// <summary>
+		/// Adds the manager's accelerators to the toplevel window once the child is realized in one.
+		/// </summary>
+		public void SetUiManager (Gtk.UIManager uim)
+		{
+			uimanager = uim;
+			child.Realized += OnRealized;
+		}
+
+		private void OnRealized (object sender, System.EventArgs args)
+		{
+			var window = child.Toplevel as Gtk.Window;
+			if (uimanager != null && window != null) {
+				window.AddAccelGroup (uimanager.AccelGroup);
+				uimanager = null;
+			}
+		}
+	}
+	
 	internal class ActionGroups
 	{
 		public static Gtk.ActionGroup GetActionGroup (System.Type type)
