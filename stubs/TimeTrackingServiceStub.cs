@@ -36,7 +36,7 @@ namespace SM
                 throw new ArgumentException("Please enter your email and password.");
             var path = Environment.GetEnvironmentVariable("SM_ACCOUNTS_FILE");
             if (string.IsNullOrEmpty(path))
-                path = Path.Combine(Path.GetDirectoryName(typeof(TimeTrackingServiceStub).Assembly.Location), "accounts.xml");
+                path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "accounts.xml");
             StubAccounts accounts;
             using (var stream = File.OpenRead(path))
                 accounts = (StubAccounts)new XmlSerializer(typeof(StubAccounts)).Deserialize(stream);

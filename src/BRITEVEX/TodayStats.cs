@@ -188,6 +188,7 @@ namespace SM
 			while (_tasks.Length < _gridTasks.Count)
 			{
 				_gridTasks.RemoveAt(_gridTasks.Count - 1);
+				dataChanged = true;
 			}
 
 			if (dataChanged)

@@ -98,7 +98,7 @@ namespace SM
 		private void GoToWebsite()
 		{
 			var key = AccountAuthUtil.GetAccountAuthKey(_currentAccount.AccountID, _currentAccount.Password);
-			System.Diagnostics.Process.Start(Custom.WebsiteUrl + "/myhome?auth=" + key);
+			System.Diagnostics.Process.Start("xdg-open", Custom.WebsiteUrl + "/myhome?auth=" + key);
 		}
 
 		[GLib.ConnectBefore]

@@ -54,8 +54,8 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 		(btnSignUp.Child as Gtk.Label).ModifyFg(StateType.Active, blue);
 		(bPwdRestore.Child as Gtk.Label).ModifyFg(StateType.Active, blue);
 
-        btnSignUp.Clicked += delegate { System.Diagnostics.Process.Start(Custom.WebsiteUrl + "/signup"); };
-        bPwdRestore.Clicked += delegate { System.Diagnostics.Process.Start(Custom.WebsiteUrl + "/auth/recover?email=" + Uri.EscapeDataString(Email ?? String.Empty)); };
+        btnSignUp.Clicked += delegate { System.Diagnostics.Process.Start("xdg-open", Custom.WebsiteUrl + "/signup"); };
+        bPwdRestore.Clicked += delegate { System.Diagnostics.Process.Start("xdg-open", Custom.WebsiteUrl + "/auth/recover?email=" + Uri.EscapeDataString(Email ?? String.Empty)); };
 
 		// hooks
 		tbPassword.KeyPressEvent += OnKeyPress;
