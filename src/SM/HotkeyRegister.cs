@@ -11,21 +11,21 @@ namespace SM
         [StructLayout(LayoutKind.Sequential)]
         internal struct XKeyEvent
         {
-            public Int16 type;      /* of event */
-            public UInt32 serial;   /* # of last request processed */
-            public Int16 send_event;    /* true if from SendEvent request */
+            public int type;      /* of event */
+            public UIntPtr serial;   /* # of last request processed */
+            public int send_event;    /* true if from SendEvent request */
             public IntPtr display;  /* Display the event was read from */
-            public UInt32 window;   /* "event" window it is reported relative to */
-            public UInt32 root;
-            public UInt32 subwindow;    /* child window */
-            public UInt32 time;     /* milliseconds */
+            public UIntPtr window;   /* "event" window it is reported relative to */
+            public UIntPtr root;
+            public UIntPtr subwindow;    /* child window */
+            public UIntPtr time;     /* milliseconds */
             public Int32 x;
             public Int32 y;     /* pointer x, y coordinates in event window */
             public Int32 x_root;
             public Int32 y_root;    /* coordinates relative to root */
             public uint state;  /* key or button mask */
             public uint keycode;    /* detail */
-            public Int16 same_screen;   /* same screen flag */
+            public int same_screen;   /* same screen flag */
         }
 
         private static Dictionary<int, HotKeyInfo> _hotKeysIds;
@@ -66,7 +66,7 @@ namespace SM
         public bool Register(HotKeyInfo hotKey) 
 		{
             var window = Gdk.Global.DefaultRootWindow;
-			var result = XGrabKey (GetXDisplay(window), (int)hotKey.Key, (uint)hotKey.KeyModifier, GetXWindow(window), 
+			var result = XGrabKey (GetXDisplay(window), XKeysymToKeycode(GetXDisplay(window), hotKey.Key), (uint)hotKey.KeyModifier, GetXWindow(window), 
                                    false,GrabModeAsync, GrabModeAsync);
             
 			if (result < 0)
@@ -82,7 +82,7 @@ namespace SM
 		{
 			if (_hotKeysIds.ContainsKey (hotKey.HotKeyAction)) {
 				var window = Gdk.Global.DefaultRootWindow;
-				XUngrabKey (GetXDisplay(window), (int)hotKey.Key, (uint)hotKey.KeyModifier, GetXWindow(window));
+				XUngrabKey (GetXDisplay(window), XKeysymToKeycode(GetXDisplay(window), hotKey.Key), (uint)hotKey.KeyModifier, GetXWindow(window));
 				_hotKeysIds.Remove (hotKey.HotKeyAction);
 			}
 		}
@@ -96,7 +96,7 @@ namespace SM
             if (xEv.type == KeyPress) //KeyPressed
             {
 
-                var hotKey = _hotKeysIds.Values.FirstOrDefault(c => c.Key == xEv.keycode && c.KeyModifier ==  xEv.state);
+                var hotKey = _hotKeysIds.Values.FirstOrDefault(c => XKeysymToKeycode(xEv.display, c.Key) == xEv.keycode && c.KeyModifier ==  xEv.state);
 
                 if (hotKey != null) {
                     if (Action != null) {
