@@ -97,6 +97,31 @@ public class TrackingTests
     }
 
     [Fact]
+    public void EnterInTheNoteStartsTrackingAndEscapeStopsIt()
+    {
+        var window = Run.SignIn("anna@example.com", "anna-pass");
+        int x, y;
+        window.GdkWindow.GetOrigin(out x, out y);
+        Run.Tracking<NoteAndButtons>(window, "NoteAndButtons").Note.Text = "Typed";
+        Press(x, y, "Return");
+        Assert.Equal(Title("Tracking"), window.Title);
+        Assert.Equal("Typed", Rows(window).Single(r => r.GridTask.Active).GridTask.Note);
+
+        Press(x, y, "Escape");
+        Assert.Equal(Title("Stopped"), window.Title);
+    }
+
+    static void Press(int x, int y, string key)
+    {
+        System.Diagnostics.Process.Start("xdotool", string.Format("mousemove {0} {1} key {2}", x + 20, y + 20, key)).WaitForExit();
+        for (var i = 0; i < 20; i++)
+        {
+            System.Threading.Thread.Sleep(25);
+            Run.Pump();
+        }
+    }
+
+    [Fact]
     public void ClickingAListedTaskResumesIt()
     {
         var window = Run.SignIn("anna@example.com", "anna-pass");

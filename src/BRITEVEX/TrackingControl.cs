@@ -147,6 +147,7 @@ namespace SM
 
 		public void SetFocus()
 		{
+			NoteAndButtons.Note.GrabFocus();
 		}
 
 		#endregion

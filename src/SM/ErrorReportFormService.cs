@@ -27,7 +27,7 @@ public class ErrorReportFormService : IErrorSenderFormService
         form.Enable();
         var md = new MessageDialog(form, DialogFlags.Modal, 
             type == MessageBoxType.Informiation ? MessageType.Info : MessageType.Error,
-            ButtonsType.None, message);
+            ButtonsType.Ok, message);
         md.Run();
         md.Destroy();
         Close();

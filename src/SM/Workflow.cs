@@ -67,6 +67,7 @@ namespace SM
             _projectID = null;
             SetState(TrackingControlState.Inactive);
             _window.SetVisibleControl(_window.TrackingControl);
+            _window.TrackingControl.SetFocus();
         }
 
         private void SignOut()
@@ -122,6 +123,8 @@ namespace SM
             Refresh();
             _window.SetState(state == TrackingControlState.Tracking ? WorkflowState.Tracking
                 : state == TrackingControlState.Paused ? WorkflowState.Paused : WorkflowState.Stopped);
+            // The note keeps the keys: Enter there is Go, and Escape reaches the tracking screen's Stop.
+            _window.TrackingControl.SetFocus();
         }
 
         private void Refresh()
