@@ -79,13 +79,15 @@ static class Run
     }
 
     /// <summary>
-    /// The items of the menu that the action pops up.
+    /// The items of the menu that the action pops up; the menu is closed again, so that its
+    /// keyboard grab ends.
     /// </summary>
     public static MenuItem[] PopupItems(System.Action popup)
     {
         popup();
         Pump();
         var menu = Window.ListToplevels().Where(w => w.Visible).Select(w => w.Child).OfType<Menu>().Last();
+        menu.Popdown();
         return menu.Children.OfType<MenuItem>().ToArray();
     }
 

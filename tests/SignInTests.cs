@@ -100,10 +100,8 @@ public class SignInTests
             GLib.Signal.Emit(tray, "activate");
             Assert.True(window.Visible);
 
-            GLib.Signal.Emit(tray, "popup-menu", 3u, 0u);
-            var item = Window.ListToplevels().Select(w => w.Child).OfType<Menu>().SelectMany(m => m.Children)
-                .OfType<ImageMenuItem>().Last(i => ((Label)i.Child).Text == "Quit");
-            item.Activate();
+            var menu = Run.PopupItems(() => GLib.Signal.Emit(tray, "popup-menu", 3u, 0u));
+            menu.OfType<ImageMenuItem>().Single(i => Run.Text(i) == "Quit").Activate();
         }, 20);
 
         Assert.True(quit);
