@@ -103,17 +103,17 @@ public class TrackingTests
         int x, y;
         window.GdkWindow.GetOrigin(out x, out y);
         Run.Tracking<NoteAndButtons>(window, "NoteAndButtons").Note.Text = "Typed";
-        Press(x, y, "Return");
+        Press(x + 20, y + 20, "key Return");
         Assert.Equal(Title("Tracking"), window.Title);
         Assert.Equal("Typed", Rows(window).Single(r => r.GridTask.Active).GridTask.Note);
 
-        Press(x, y, "Escape");
+        Press(x + 20, y + 20, "key Escape");
         Assert.Equal(Title("Stopped"), window.Title);
     }
 
-    static void Press(int x, int y, string key)
+    static void Press(int x, int y, string action)
     {
-        System.Diagnostics.Process.Start("xdotool", string.Format("mousemove {0} {1} key {2}", x + 20, y + 20, key)).WaitForExit();
+        System.Diagnostics.Process.Start("xdotool", string.Format("mousemove {0} {1} {2}", x, y, action)).WaitForExit();
         for (var i = 0; i < 20; i++)
         {
             System.Threading.Thread.Sleep(25);
@@ -124,15 +124,16 @@ public class TrackingTests
     [Fact]
     public void ClickingAListedTaskResumesIt()
     {
-        var window = Run.SignIn("anna@example.com", "anna-pass");
-        var buttons = Run.Tracking<NoteAndButtons>(window, "NoteAndButtons");
-        buttons.RunWithNoteAndProject("First", Website);
-        buttons.Note.Text = "Second";
-        Run.Get<Button>(buttons, "bGo").Click();
+        var folder = Run.NewFolder();
+        var history = Run.History(folder);
+        history.Start(11, "First", Website, DateTime.Today.AddDays(-1).AddHours(10));
+        history.Stop(DateTime.Today.AddDays(-1).AddHours(11));
+        var window = Run.SignIn("anna@example.com", "anna-pass", folder);
 
-        var first = Rows(window).Single(r => r.GridTask.Note == "First");
-        Run.Get<Button>(first, "btnProjectAndNote").Click();
-        Run.Pump();
+        var row = Run.Get<Button>(Rows(window).Single(), "btnProjectAndNote");
+        int x, y;
+        row.GdkWindow.GetOrigin(out x, out y);
+        Press(x + row.Allocation.X + 10, y + row.Allocation.Y + 10, "click 1");
 
         Assert.Equal(Title("Tracking"), window.Title);
         Assert.Equal("First", window.TrackingControl.Note);

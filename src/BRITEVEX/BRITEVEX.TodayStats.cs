@@ -145,7 +145,7 @@ namespace SM
 
 			this.eventbox1 = new global::Gtk.EventBox ();
 			this.eventbox1.Name = "eventbox1";
-			this.eventbox1.AboveChild = true;
+			this.eventbox1.AboveChild = false;
 
 			this.TasksGrid = new global::SM.TasksGrid ();
 			this.TasksGrid.Events = global::Gdk.EventMask.ButtonPressMask;
