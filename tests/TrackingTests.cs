@@ -131,8 +131,13 @@ public class TrackingTests
         var window = Run.SignIn("anna@example.com", "anna-pass", folder);
 
         var row = Run.Get<Button>(Rows(window).Single(), "btnProjectAndNote");
-        int x, y;
-        row.GdkWindow.GetOrigin(out x, out y);
+        int x = -1, y = -1;
+        for (var i = 0; i < 200 && (x < 0 || y < 0 || row.Allocation.X < 0 || row.Allocation.Y < 0); i++)
+        {
+            System.Threading.Thread.Sleep(25);
+            Run.Pump();
+            row.GdkWindow.GetOrigin(out x, out y);
+        }
         Press(x + row.Allocation.X + 10, y + row.Allocation.Y + 10, "click 1");
 
         Assert.Equal(Title("Tracking"), window.Title);
