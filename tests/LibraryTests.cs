@@ -15,16 +15,6 @@ using Xunit;
 /// </summary>
 public class LibraryTests
 {
-    static void PumpFor(double seconds, Func<bool> until)
-    {
-        var end = DateTime.Now.AddSeconds(seconds);
-        while (DateTime.Now < end && !until())
-        {
-            Run.Pump();
-            System.Threading.Thread.Sleep(20);
-        }
-    }
-
     [Fact]
     public void NoticeShowsTheNoteAndProjectAndHidesItselfAfterItsSeconds()
     {
@@ -36,7 +26,7 @@ public class LibraryTests
         var notice = Run.Get<PopupWindow>(popups, "popup");
         Assert.True(notice.Visible);
         Assert.Equal("Specs (Website)", notice.Title);
-        PumpFor(4, () => !notice.Visible);
+        Run.PumpFor(4, () => !notice.Visible);
         Assert.False(notice.Visible);
     }
 
@@ -66,7 +56,7 @@ public class LibraryTests
 
             Process.Start("xdotool", "key ctrl+alt+k").WaitForExit();
             Process.Start("xdotool", "key ctrl+k").WaitForExit();
-            PumpFor(3, () => false);
+            Run.PumpFor(3, () => false);
 
             Assert.Equal(HotkeyAction.ShowHide, Assert.Single(pressed));
         }

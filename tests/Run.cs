@@ -103,6 +103,19 @@ static class Run
     }
 
     /// <summary>
+    /// Pumps events until the condition holds or the seconds have passed.
+    /// </summary>
+    public static void PumpFor(double seconds, Func<bool> until)
+    {
+        var end = DateTime.Now.AddSeconds(seconds);
+        while (DateTime.Now < end && !until())
+        {
+            Pump();
+            System.Threading.Thread.Sleep(20);
+        }
+    }
+
+    /// <summary>
     /// Runs the action, answers the modal message dialog it opens and returns the dialog's text.
     /// </summary>
     public static string AnswerDialog(System.Action open)

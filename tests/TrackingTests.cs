@@ -132,12 +132,11 @@ public class TrackingTests
 
         var row = Run.Get<Button>(Rows(window).Single(), "btnProjectAndNote");
         int x = -1, y = -1;
-        for (var i = 0; i < 200 && (x < 0 || y < 0 || row.Allocation.X < 0 || row.Allocation.Y < 0); i++)
+        Run.PumpFor(5, () =>
         {
-            System.Threading.Thread.Sleep(25);
-            Run.Pump();
             row.GdkWindow.GetOrigin(out x, out y);
-        }
+            return x >= 0 && y >= 0 && row.Allocation.X >= 0 && row.Allocation.Y >= 0;
+        });
         Press(x + row.Allocation.X + 10, y + row.Allocation.Y + 10, "click 1");
 
         Assert.Equal(Title("Tracking"), window.Title);
