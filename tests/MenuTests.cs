@@ -23,7 +23,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void SettingsShowTheTeamSettingsAndKeepTheNotificationChoice()
+    public void SettingsShowTheTeamSettingsAndKeepTheNotificationAndAutoStartChoices()
     {
         var folder = Run.NewFolder();
         var settings = OpenSettings(Run.SignIn("anna@example.com", "anna-pass", folder));
@@ -37,20 +37,30 @@ public class MenuTests
         Assert.True(notify.Sensitive);
         Assert.False(notify.Active);
         notify.Active = true;
+        Run.Get<CheckButton>(settings, "chAutoStart").Active = true;
         Run.Get<Button>(settings, "bSave").Click();
 
-        var reopened = OpenSettings(Run.SignIn("anna@example.com", "anna-pass", folder));
+        var signedInAgain = Run.SignIn("anna@example.com", "anna-pass", folder);
+        Assert.Equal("Tracking - " + SMApplication.ProductTitle, signedInAgain.Title);
+        var reopened = OpenSettings(signedInAgain);
         Assert.True(Run.Get<CheckButton>(reopened, "chNotify").Active);
+        Assert.True(Run.Get<CheckButton>(reopened, "chAutoStart").Active);
         Run.Get<CheckButton>(reopened, "chNotify").Active = false;
         Run.Get<Button>(reopened, "bCancel").Click();
         Assert.True(Run.Get<CheckButton>(OpenSettings(Run.SignIn("anna@example.com", "anna-pass", folder)), "chNotify").Active);
 
-        var team = OpenSettings(Run.SignIn("ben@example.com", "ben-pass"));
+        var ben = Run.SignIn("ben@example.com", "ben-pass");
+        var team = OpenSettings(ben);
         Assert.False(Run.Get<CheckButton>(team, "chNotify").Sensitive);
         Assert.Equal("12/hr", Label(team, "lScreenshots"));
         Assert.Equal("5 min", Label(team, "lAutoPause"));
         Assert.Equal("40 h", Label(team, "lWeaklyLimit"));
         Assert.Equal("No", Label(team, "lOfflineTime"));
+        Run.Get<Button>(team, "bCancel").Click();
+
+        Run.PopupItems(() => Run.Tracking<Button>(ben, "btnEmployment").Click()).Single(i => Run.Text(i) == "Tracking for myself").Activate();
+        Run.Pump();
+        Assert.Equal("Do not take", Label(OpenSettings(ben), "lScreenshots"));
     }
 
     [Fact]

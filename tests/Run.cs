@@ -116,7 +116,21 @@ static class Run
     }
 
     /// <summary>
-    /// Runs the action, answers the modal message dialog it opens and returns the dialog's text.
+    /// Moves the pointer to the point and runs the xdotool action there, then pumps events.
+    /// </summary>
+    public static void Press(int x, int y, string action)
+    {
+        Process.Start("xdotool", string.Format("mousemove {0} {1} {2}", x, y, action)).WaitForExit();
+        for (var i = 0; i < 20; i++)
+        {
+            System.Threading.Thread.Sleep(25);
+            Pump();
+        }
+    }
+
+    /// <summary>
+    /// Runs the action, answers the modal message dialog it opens with OK and returns the dialog's
+    /// text; null when the dialog has no OK button.
     /// </summary>
     public static string AnswerDialog(System.Action open)
     {
@@ -127,7 +141,7 @@ static class Run
             var dialog = Window.ListToplevels().OfType<MessageDialog>().FirstOrDefault(d => d.Visible);
             if (dialog == null)
                 return ++tries < 100;
-            text = dialog.Text;
+            text = dialog.ActionArea.Children.Any(b => dialog.GetResponseForWidget(b) == (int)ResponseType.Ok) ? dialog.Text : null;
             dialog.Respond(ResponseType.Ok);
             return false;
         });

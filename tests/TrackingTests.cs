@@ -103,22 +103,12 @@ public class TrackingTests
         int x, y;
         window.GdkWindow.GetOrigin(out x, out y);
         Run.Tracking<NoteAndButtons>(window, "NoteAndButtons").Note.Text = "Typed";
-        Press(x + 20, y + 20, "key Return");
+        Run.Press(x + 20, y + 20, "key Return");
         Assert.Equal(Title("Tracking"), window.Title);
         Assert.Equal("Typed", Rows(window).Single(r => r.GridTask.Active).GridTask.Note);
 
-        Press(x + 20, y + 20, "key Escape");
+        Run.Press(x + 20, y + 20, "key Escape");
         Assert.Equal(Title("Stopped"), window.Title);
-    }
-
-    static void Press(int x, int y, string action)
-    {
-        System.Diagnostics.Process.Start("xdotool", string.Format("mousemove {0} {1} {2}", x, y, action)).WaitForExit();
-        for (var i = 0; i < 20; i++)
-        {
-            System.Threading.Thread.Sleep(25);
-            Run.Pump();
-        }
     }
 
     [Fact]
@@ -137,7 +127,7 @@ public class TrackingTests
             row.GdkWindow.GetOrigin(out x, out y);
             return x >= 0 && y >= 0 && row.Allocation.X >= 0 && row.Allocation.Y >= 0;
         });
-        Press(x + row.Allocation.X + 10, y + row.Allocation.Y + 10, "click 1");
+        Run.Press(x + row.Allocation.X + 10, y + row.Allocation.Y + 10, "click 1");
 
         Assert.Equal(Title("Tracking"), window.Title);
         Assert.Equal("First", window.TrackingControl.Note);

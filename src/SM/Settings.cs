@@ -57,6 +57,7 @@ namespace SM
 
         private void Fill()
         {
+            chAutoStart.Active = _settings.GetValue<bool>("AutoStartTracking");
             if (_workflow.CurrentEmployment.DisableScreenshotNotification)
             {
                 chNotify.Sensitive = false;
@@ -66,7 +67,7 @@ namespace SM
                 chNotify.Sensitive = true;
                 chNotify.Active = _settings.GetValue<bool>("ShowScreenshotNotifications");
             }
-            lScreenshots.Text = _workflow.CurrentEmployment.DisableScreenshots ? "Do not take" : String.Format( "{0}/hr", 60 / _workflow.CurrentEmployment.Interval);
+            lScreenshots.Text = _workflow.CurrentEmployment.DisableScreenshots || _workflow.CurrentEmployment.Interval == 0 ? "Do not take" : String.Format( "{0}/hr", 60 / _workflow.CurrentEmployment.Interval);
             lActivityTracking.Text = _workflow.CurrentEmployment.DisableAppActivity ? "No" : "Yes";
             lAppUrlTracking.Text = _workflow.CurrentEmployment.DisableAppTracking ? "No" : "Yes";
             lOfflineTime.Text = _workflow.CurrentEmployment.DisableOfflineTime ? "No" : "Yes";
@@ -76,7 +77,9 @@ namespace SM
 
         private void Save()
         {
-            _settings.SetValue<bool>("ShowScreenshotNotifications", chNotify.Active);
+            _settings.SetValue<bool>("AutoStartTracking", chAutoStart.Active);
+            if (chNotify.Sensitive)
+                _settings.SetValue<bool>("ShowScreenshotNotifications", chNotify.Active);
             this.Destroy();
         }
 

@@ -72,7 +72,7 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 	{
 		UIThreadTool.EnsureUIThread();
 		var dialog = new MessageDialog (null, DialogFlags.Modal, 
-		            MessageType.Info, ButtonsType.Ok, message);
+		            MessageType.Error, ButtonsType.Ok, message);
 		dialog.Run ();
 		dialog.Destroy ();
 	}

@@ -15,16 +15,18 @@ namespace SM
 
         private readonly ITimeTrackingService _service;
         private readonly ITaskHistory _history;
+        private readonly IVarsRepository _settings;
         private IMainWindow _window;
         private TrackingControlState _state;
         private string _note;
         private Guid? _projectID;
         private uint _timer;
 
-        public Workflow(ITimeTrackingService service, ITaskHistory history)
+        public Workflow(ITimeTrackingService service, ITaskHistory history, IVarsRepository settings)
         {
             _service = service;
             _history = history;
+            _settings = settings;
         }
 
         public AccountInfo CurrentAccount { get; private set; }
@@ -68,6 +70,8 @@ namespace SM
             SetState(TrackingControlState.Inactive);
             _window.SetVisibleControl(_window.TrackingControl);
             _window.TrackingControl.SetFocus();
+            if (_settings.GetValue<bool>("AutoStartTracking"))
+                StartTracking(_window.TrackingControl.Note, _window.TrackingControl.ProjectID);
         }
 
         private void SignOut()

@@ -138,7 +138,9 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
         {
             get
             {
-                if (((EmploymentData) workflow.CurrentEmployment).DisableScreenshots)
+                // No employment, or an Interval of 0, shows "Do not take" too.
+                if ((((EmploymentData) workflow.CurrentEmployment)?.DisableScreenshots ?? true)
+                    || ((EmploymentData) workflow.CurrentEmployment).Interval == 0)
                     return "Do not take";
                 // This uses integer division, so Interval 10 gives "6/hr" and Interval 7 gives
                 // "8/hr".
@@ -148,25 +150,25 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
 
         public string AppAndUrlTracking
         {
-            get { return ((EmploymentData) workflow.CurrentEmployment).DisableAppTracking ? "No" : "Yes"; }
+            get { return (((EmploymentData) workflow.CurrentEmployment)?.DisableAppTracking ?? true) ? "No" : "Yes"; }
         }
 
         public string AllowAddingOfflineTime
         {
-            get { return ((EmploymentData) workflow.CurrentEmployment).DisableOfflineTime ? "No" : "Yes"; }
+            get { return (((EmploymentData) workflow.CurrentEmployment)?.DisableOfflineTime ?? true) ? "No" : "Yes"; }
         }
 
         public string ActivityLevelTracking
         {
-            get { return ((EmploymentData) workflow.CurrentEmployment).DisableAppActivity ? "No" : "Yes"; }
+            get { return (((EmploymentData) workflow.CurrentEmployment)?.DisableAppActivity ?? true) ? "No" : "Yes"; }
         }
 
         public string WeekLimit
         {
             get
             {
-                // WeeklyLimit 40 shows "40 h". Zero shows "No limit".
-                if (((EmploymentData) workflow.CurrentEmployment).WeeklyLimit != 0)
+                // WeeklyLimit 40 shows "40 h". Zero, or no employment, shows "No limit".
+                if ((((EmploymentData) workflow.CurrentEmployment)?.WeeklyLimit ?? 0) != 0)
                     return string.Format("{0} h", ((EmploymentData) workflow.CurrentEmployment).WeeklyLimit);
                 return "No limit";
             }
@@ -218,14 +220,14 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
         }
 
         /// <summary>
-        /// On a Key or KeyModifier edit, every enabled row is re-checked. A row is in error if it
+        /// On a Key, KeyModifier or IsEnabled edit, every enabled row is re-checked. A row is in error if it
         /// has no key, or if any other action, enabled or not, uses the same key and modifier. For
         /// example, two actions both on Ctrl+S are both flagged. Disabled rows keep their previous
         /// Error value.
         /// </summary>
         private void HotKeyViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "KeyModifier" || e.PropertyName == "Key")
+            if (e.PropertyName == "KeyModifier" || e.PropertyName == "Key" || e.PropertyName == "IsEnabled")
             {
                 foreach (var hotKey in HotKeys)
                 {
