@@ -24,10 +24,20 @@ public class LibraryTests
         popups.ShowMessage("Tracking started", "Specs", new ProjectInfo { Name = "Website" }, PopupMessageKind.Info, 1, null);
 
         var notice = Run.Get<PopupWindow>(popups, "popup");
+        System.Threading.Thread hiddenOn = null;
+        notice.Hidden += (sender, e) => hiddenOn = System.Threading.Thread.CurrentThread;
         Assert.True(notice.Visible);
         Assert.Equal("Specs (Website)", notice.Title);
         Run.PumpFor(4, () => !notice.Visible);
         Assert.False(notice.Visible);
+        Assert.Same(System.Threading.Thread.CurrentThread, hiddenOn);
+
+        // A notice shown once the earlier one's time has run out stays for its own seconds.
+        popups.ShowMessage("Tracking started", "Specs", null, PopupMessageKind.Info, 1, null);
+        System.Threading.Thread.Sleep(2500);
+        popups.ShowMessage("Tracking stopped", "Specs", null, PopupMessageKind.Info, 3, null);
+        Run.PumpFor(1, () => !notice.Visible);
+        Assert.True(notice.Visible);
     }
 
     [Fact]
@@ -82,6 +92,22 @@ public class LibraryTests
         Run.Get<ToggleButton>(control, "tbCtrl").Active = false;
         Run.Get<ToggleButton>(control, "tbAlt").Active = false;
         Assert.Equal((int)Gdk.ModifierType.Mod1Mask, control.Model.KeyModifier);
+
+        Run.Get<ToggleButton>(control, "tbCtrl").Active = true;
+        Assert.Equal((int)Gdk.ModifierType.ControlMask, control.Model.KeyModifier);
+        Run.Get<ToggleButton>(control, "tbCtrl").Active = false;
+        Run.Get<ToggleButton>(control, "tbAlt").Active = true;
+        Assert.Equal((int)Gdk.ModifierType.Mod1Mask, control.Model.KeyModifier);
+
+        var window = new Window("Hotkey");
+        window.Add(control);
+        window.ShowAll();
+        Run.Get<Entry>(control, "eKey").GrabFocus();
+        int x = -1, y = -1;
+        Run.PumpFor(5, () => { window.GdkWindow.GetOrigin(out x, out y); return x >= 0 && y >= 0; });
+        Run.Press(x + 5, y + 5, "key Return");
+        Assert.Equal((int)Gdk.Key.Return, control.Model.Key);
+        window.Destroy();
     }
 
     [Fact]
@@ -108,5 +134,6 @@ public class LibraryTests
 
         Assert.Equal(new Version(1, 10, 0, 0), updater.GetLastDownloadedVersion());
         Assert.Equal("1.10.0.0", File.ReadAllText(Path.Combine(updates, "1.10.0.0", "content", "version.txt")));
+        Assert.False(updater.Update(Path.Combine(root, "app"), NugetUpdater.OS.Mac));
     }
 }

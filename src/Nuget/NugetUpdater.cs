@@ -117,6 +117,7 @@ namespace Nuget
 			{
 				var message = DateTime.Now.ToString("u") + " " + ex.Message;
 				Log.Error(message);
+				return false;
 			}
 			return true;
 		}

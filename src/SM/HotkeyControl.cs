@@ -53,7 +53,8 @@ namespace SM
             this.ShowAll();
             this.eKey.KeyReleaseEvent += (object o, KeyReleaseEventArgs args) => 
             {
-                eKey.Text = args.Event.Key.ToString().ToUpper();
+                var name = args.Event.Key.ToString();
+                eKey.Text = name.Length == 1 ? name.ToUpper() : name;
             };
         }
 
@@ -85,7 +86,7 @@ namespace SM
             {
                 modifier = modifier & ~modifierType;
             }
-            if (this.modifier == Gdk.ModifierType.None)
+            if (this.modifier == Gdk.ModifierType.None && !tbCtrl.Active && !tbAlt.Active)
             {
                 modifier = modifier | modifierType;
             }

@@ -139,6 +139,7 @@ namespace SM
             if (!_disposed) {
                 if (disposing) {
                     UnregisterAll();
+                    Gdk.Global.DefaultRootWindow.RemoveFilter(FilterFunction);
                 }
                 _disposed = true;
             }

@@ -2,8 +2,8 @@
  * Presents short coloured notices in a small always-on-top window near the bottom-right corner,
  * plus blocking alert and OK/Cancel dialogs. The service keeps one notice window and reuses it,
  * building a new one only after the old one has been destroyed. When a duration is given, a
- * background task hides the window once the time runs out. Showing a new notice requests
- * cancellation of the previous timer.
+ * background task waits until the time runs out, then has the UI thread hide the window. Showing
+ * a new notice requests cancellation of the previous timer.
  */
 using System;
 using System.Threading;
@@ -53,11 +53,18 @@ namespace SM.Impl.UI.Forms.GtkSharp
                         }
                         Thread.Sleep(1000);
                     }
-                    if (popup != null && !popup.IsDestroyed) {
-                        popup.Hide();
-                    }
-                    task = null;
-                    cts = null;
+                    // The window is hidden on the UI thread, unless a newer notice has replaced
+                    // this one in the meantime.
+                    UIThreadTool.InvokeOnUIThread(() => {
+                        if (tokenSource.IsCancellationRequested) {
+                            return;
+                        }
+                        if (popup != null && !popup.IsDestroyed) {
+                            popup.Hide();
+                        }
+                        task = null;
+                        cts = null;
+                    });
                 }, tokenSource.Token);
             }
         }

@@ -90,7 +90,8 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
             {
                 model.IsEnabled = value;
                 // Error is recomputed only when IsEnabled is set: enabling with no key assigned
-                // (Key.None) flags it, and disabling clears it.
+                // (Key.None) flags it, and disabling clears it. The settings screen then checks an
+                // enabled row against the other rows.
                 Error = value && Key == Key.None;
                 OnPropertyChanged(nameof(IsEnabled));
             }
