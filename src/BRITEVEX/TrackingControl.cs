@@ -179,6 +179,7 @@ namespace SM
 			if (accountChanged)
 			{
 				_currentAccount = account;
+				_menuInitialized = false;
 				SetAccount();
 			}
 			if (employmentChanged)

@@ -32,7 +32,7 @@ namespace SM {
 		
         public string ProjectName {
 			set {
-				lblProject.LabelProp = value.ToUpper();
+				lblProject.LabelProp = GLib.Markup.EscapeText(value.ToUpper());
 				if (String.IsNullOrEmpty (value)) {
 					ebProjectContainer.Visible = false;
 				}
@@ -59,7 +59,7 @@ namespace SM {
 		
 		public TimeSpan Time {
 			set {
-				Blink.SetText(lblTime, String.Format("{0:0}h:{1:00}m", value.Hours, value.Minutes));
+				Blink.SetText(lblTime, String.Format("{0:0}h:{1:00}m", (int)value.TotalHours, value.Minutes));
 			}
 		}
         

@@ -22,7 +22,7 @@ namespace SM
 		
 		public TimeSpan Duration {
 			set {
-				lblDuration.LabelProp = String.Format("{0:0}h:{1:00}m", value.Hours, value.Minutes);
+				lblDuration.LabelProp = String.Format("{0:0}h:{1:00}m", (int)value.TotalHours, value.Minutes);
 			}
 		}
     }
