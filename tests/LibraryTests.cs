@@ -103,8 +103,9 @@ public class LibraryTests
         window.Add(control);
         window.ShowAll();
         Run.Get<Entry>(control, "eKey").GrabFocus();
-        int x = -1, y = -1;
-        Run.PumpFor(5, () => { window.GdkWindow.GetOrigin(out x, out y); return x >= 0 && y >= 0; });
+        Run.PumpFor(5, () => window.GdkWindow.IsViewable);
+        int x, y;
+        window.GdkWindow.GetOrigin(out x, out y);
         Run.Press(x + 5, y + 5, "key Return");
         Assert.Equal((int)Gdk.Key.Return, control.Model.Key);
         window.Destroy();

@@ -60,7 +60,9 @@ public class MenuTests
 
         Run.PopupItems(() => Run.Tracking<Button>(ben, "btnEmployment").Click()).Single(i => Run.Text(i) == "Tracking for myself").Activate();
         Run.Pump();
-        Assert.Equal("Do not take", Label(OpenSettings(ben), "lScreenshots"));
+        var myself = OpenSettings(ben);
+        Assert.Equal("Do not take", Label(myself, "lScreenshots"));
+        Run.Get<Button>(myself, "bCancel").Click();
     }
 
     [Fact]
