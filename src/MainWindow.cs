@@ -71,7 +71,7 @@ public class MainWindow : Gtk.Window, SM.Impl.UI.Forms.Core.IMainWindow
 
     private static void OnTrayIconPopup(object o, EventArgs args)
     {
-        // called on trayikon right click
+        // called on tray icon right click
         var menu = new Menu();
 
         var exit = new ImageMenuItem("Quit");

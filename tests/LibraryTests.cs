@@ -82,7 +82,7 @@ public class LibraryTests
 
         Run.Get<Entry>(control, "eKey").Text = "F5";
         Run.Get<ToggleButton>(control, "tbAlt").Active = true;
-        Run.Get<CheckButton>(control, "chEnanbled").Active = false;
+        Run.Get<CheckButton>(control, "chEnabled").Active = false;
 
         var model = control.Model;
         Assert.Equal((int)Gdk.Key.F5, model.Key);

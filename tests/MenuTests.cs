@@ -32,7 +32,7 @@ public class MenuTests
         Assert.Equal("No", Label(settings, "lAppUrlTracking"));
         Assert.Equal("Yes", Label(settings, "lOfflineTime"));
         Assert.Equal("1 min", Label(settings, "lAutoPause"));
-        Assert.Equal("No limit", Label(settings, "lWeaklyLimit"));
+        Assert.Equal("No limit", Label(settings, "lWeeklyLimit"));
         var notify = Run.Get<CheckButton>(settings, "chNotify");
         Assert.True(notify.Sensitive);
         Assert.False(notify.Active);
@@ -54,7 +54,7 @@ public class MenuTests
         Assert.False(Run.Get<CheckButton>(team, "chNotify").Sensitive);
         Assert.Equal("12/hr", Label(team, "lScreenshots"));
         Assert.Equal("5 min", Label(team, "lAutoPause"));
-        Assert.Equal("40 h", Label(team, "lWeaklyLimit"));
+        Assert.Equal("40 h", Label(team, "lWeeklyLimit"));
         Assert.Equal("No", Label(team, "lOfflineTime"));
         Run.Get<Button>(team, "bCancel").Click();
 

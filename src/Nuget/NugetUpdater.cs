@@ -33,14 +33,13 @@ namespace Nuget
 			Mac
 		}
 
-		public NugetUpdater(string updateRootDir, string updaterRootDir, string packageId, string packegaSource = "https://packages.nuget.org/api/v2")
+		public NugetUpdater(string updateRootDir, string updaterRootDir, string packageId, string packageSource = "https://packages.nuget.org/api/v2")
 		{
 			_updateRootDir = new DirectoryInfo(updateRootDir);
 			_updaterRootDir = updaterRootDir;
 			_packageId = packageId;
-			var remote = PackageRepositoryFactory.Default.CreateRepository(packegaSource);
-			_repo = remote;
-			Cleunup();
+			_repo = PackageRepositoryFactory.Default.CreateRepository(packageSource);
+			Cleanup();
 		}
 
 		public Version GetLastVersion()
@@ -126,9 +125,9 @@ namespace Nuget
 		{
 			var assemblyPath = Path.Combine(buildDir, "Updater.exe");
 
-			var resouceName = Assembly.GetEntryAssembly().GetManifestResourceNames().Single(n => n.ToLower().EndsWith("updater.exe"));
+			var resourceName = Assembly.GetEntryAssembly().GetManifestResourceNames().Single(n => n.ToLower().EndsWith("updater.exe"));
 			byte[] bytes;
-			using (var strm = Assembly.GetEntryAssembly().GetManifestResourceStream(resouceName))
+			using (var strm = Assembly.GetEntryAssembly().GetManifestResourceStream(resourceName))
 			{
 				if (strm == null)
 				{
@@ -208,7 +207,7 @@ namespace Nuget
 			}
 		}
 
-		private void Cleunup()
+		private void Cleanup()
 		{
 			try
 			{

@@ -26,7 +26,7 @@ public class ErrorReportFormService : IErrorSenderFormService
     {
         form.Enable();
         var md = new MessageDialog(form, DialogFlags.Modal, 
-            type == MessageBoxType.Informiation ? MessageType.Info : MessageType.Error,
+            type == MessageBoxType.Information ? MessageType.Info : MessageType.Error,
             ButtonsType.Ok, message);
         md.Run();
         md.Destroy();

@@ -32,7 +32,7 @@ public class GtkSharpFormsServices : IFormsServices
 
     /// <summary>
     /// Blocking call, starts GUI event loop. To end it, call Gtk.Application.Quit() 
-    /// for example on exit button click. Works accross all platforms.
+    /// for example on exit button click. Works across all platforms.
     /// </summary>
     public void RunEventLoop()
     {
@@ -47,8 +47,7 @@ public class GtkSharpFormsServices : IFormsServices
 
 } // namespace SM
 
-/* Contains what seem to be tiny C# extension methods. Convenience, mind as well use
- * that they are intended for. */
+/* Small extension methods. */
 namespace System {
 
 /// <summary>
@@ -67,4 +66,4 @@ public static class Converter
 	} 
 }
 
-} // namepsace System
+} // namespace System

@@ -11,7 +11,7 @@ namespace SM
         private Gdk.ModifierType modifier;
 
         private Gtk.HBox hbox1;
-        private Gtk.CheckButton chEnanbled;
+        private Gtk.CheckButton chEnabled;
         private Gtk.ToggleButton tbCtrl;
         private Gtk.Label label1;
         private Gtk.ToggleButton tbAlt;
@@ -22,11 +22,11 @@ namespace SM
         {
             get
             {
-                return chEnanbled.Label;
+                return chEnabled.Label;
             }
             set
             {
-                chEnanbled.Label = value;
+                chEnabled.Label = value;
             }
         }
 
@@ -60,7 +60,7 @@ namespace SM
 
         private void Set(HotKeyInfo model)
         {
-            chEnanbled.Active = model.IsEnabled;
+            chEnabled.Active = model.IsEnabled;
             eKey.Text = ((Gdk.Key)model.Key).ToString();
             this.modifier = (Gdk.ModifierType)model.KeyModifier;
             tbCtrl.Active = (this.modifier & Gdk.ModifierType.ControlMask) != 0;
@@ -69,7 +69,7 @@ namespace SM
 
         private void Save()
         {
-            model.IsEnabled = chEnanbled.Active;
+            model.IsEnabled = chEnabled.Active;
             model.Key = (int)Enum.Parse(typeof(Gdk.Key), eKey.Text);
             SetFlag(Gdk.ModifierType.ControlMask, tbCtrl.Active);
             SetFlag(Gdk.ModifierType.Mod1Mask, tbAlt.Active);
@@ -102,15 +102,15 @@ namespace SM
             hbox1.Name = "hbox1";
             hbox1.Spacing = 6;
 
-            chEnanbled = new Gtk.CheckButton();
-            chEnanbled.CanFocus = true;
-            chEnanbled.Name = "chEnanbled";
-            chEnanbled.Label = Catalog.GetString("Open/Hide");
-            chEnanbled.DrawIndicator = true;
-            chEnanbled.UseUnderline = true;
-            chEnanbled.Relief = Gtk.ReliefStyle.None;
-            hbox1.Add(chEnanbled);
-            ((Gtk.Box.BoxChild)hbox1[chEnanbled]).Position = 0;
+            chEnabled = new Gtk.CheckButton();
+            chEnabled.CanFocus = true;
+            chEnabled.Name = "chEnabled";
+            chEnabled.Label = Catalog.GetString("Open/Hide");
+            chEnabled.DrawIndicator = true;
+            chEnabled.UseUnderline = true;
+            chEnabled.Relief = Gtk.ReliefStyle.None;
+            hbox1.Add(chEnabled);
+            ((Gtk.Box.BoxChild)hbox1[chEnabled]).Position = 0;
 
             tbCtrl = new Gtk.ToggleButton();
             tbCtrl.CanFocus = true;

@@ -33,7 +33,7 @@ namespace SM
         private Gtk.Label lAutoPause;
         private Gtk.Label lOfflineTime;
         private Gtk.Label lScreenshots;
-        private Gtk.Label lWeaklyLimit;
+        private Gtk.Label lWeeklyLimit;
         private Gtk.Label GtkLabel9;
         private Gtk.HBox hbox3;
         private Gtk.Button bCancel;
@@ -72,7 +72,7 @@ namespace SM
             lAppUrlTracking.Text = _workflow.CurrentEmployment.DisableAppTracking ? "No" : "Yes";
             lOfflineTime.Text = _workflow.CurrentEmployment.DisableOfflineTime ? "No" : "Yes";
             lAutoPause.Text = (_workflow.CurrentEmployment?.AutoPauseMinutes ?? 0) > 0 ? string.Format("{0} min", _workflow.CurrentEmployment?.AutoPauseMinutes) : "Never";
-            lWeaklyLimit.Text = _workflow.CurrentEmployment.WeeklyLimit == 0 ? "No limit" : string.Format("{0} h", _workflow.CurrentEmployment.WeeklyLimit);
+            lWeeklyLimit.Text = _workflow.CurrentEmployment.WeeklyLimit == 0 ? "No limit" : string.Format("{0} h", _workflow.CurrentEmployment.WeeklyLimit);
         }
 
         private void Save()
@@ -301,11 +301,11 @@ namespace SM
             screenshotsValueChild.XOptions = Gtk.AttachOptions.Fill;
             screenshotsValueChild.YOptions = Gtk.AttachOptions.Fill;
 
-            lWeaklyLimit = new Gtk.Label();
-            lWeaklyLimit.Name = "lWeaklyLimit";
-            lWeaklyLimit.Xalign = 0f;
-            table2.Add(lWeaklyLimit);
-            var weeklyValueChild = (Gtk.Table.TableChild)table2[lWeaklyLimit];
+            lWeeklyLimit = new Gtk.Label();
+            lWeeklyLimit.Name = "lWeeklyLimit";
+            lWeeklyLimit.Xalign = 0f;
+            table2.Add(lWeeklyLimit);
+            var weeklyValueChild = (Gtk.Table.TableChild)table2[lWeeklyLimit];
             weeklyValueChild.TopAttach = 2;
             weeklyValueChild.BottomAttach = 3;
             weeklyValueChild.LeftAttach = 1;

@@ -10,7 +10,7 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 {
 	private Gtk.EventBox eventbox2;
 	private Gtk.VBox vbox1;
-	private Gtk.EventBox EbSingIn;
+	private Gtk.EventBox EbSignIn;
 	private Gtk.Label lblSignIn;
 	private Gtk.HBox hbox1;
 	private Gtk.VBox vbox2;
@@ -35,11 +35,11 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 		var grey = new Gdk.Color(163, 163, 163);
 		var white = new Gdk.Color(254, 254, 254);
 		var blue = new Gdk.Color(0, 0, 255);
-		this.EbSingIn.ModifyBg(StateType.Prelight, white);
-		this.EbSingIn.ModifyBg(StateType.Selected, white);
-		this.EbSingIn.ModifyBg(StateType.Active, white);
-		this.EbSingIn.ModifyBg(StateType.Insensitive, white);
-		this.EbSingIn.ModifyBg(StateType.Normal, white);
+		this.EbSignIn.ModifyBg(StateType.Prelight, white);
+		this.EbSignIn.ModifyBg(StateType.Selected, white);
+		this.EbSignIn.ModifyBg(StateType.Active, white);
+		this.EbSignIn.ModifyBg(StateType.Insensitive, white);
+		this.EbSignIn.ModifyBg(StateType.Normal, white);
 		
 		this.lblSignIn.ModifyFg(StateType.Normal, grey);
 		this.lblSignIn.ModifyBg(StateType.Normal, white);
@@ -97,8 +97,7 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 	{
 		if (SigningIn != null)
 		{
-			var ev = new SigningInEventArgs(Email, Password);
-			SigningIn(this, ev);
+			SigningIn(this, new SigningInEventArgs(Email, Password));
 		}
 
     }
@@ -120,17 +119,17 @@ public class SignInControl : Gtk.Bin, ISignInControl, IMainWindowControl
 		this.vbox1.Spacing = 6;
 
 		// header
-		this.EbSingIn = new Gtk.EventBox();
-		this.EbSingIn.HeightRequest = 60;
-		this.EbSingIn.Name = "EbSingIn";
+		this.EbSignIn = new Gtk.EventBox();
+		this.EbSignIn.HeightRequest = 60;
+		this.EbSignIn.Name = "EbSignIn";
 		this.lblSignIn = new Gtk.Label();
 		this.lblSignIn.Name = "lblSignIn";
 		this.lblSignIn.Xalign = 0f;
 		this.lblSignIn.LabelProp = Mono.Unix.Catalog.GetString("<span size=\"22222\">Sign In</span>");
 		this.lblSignIn.UseMarkup = true;
-		this.EbSingIn.Add(this.lblSignIn);
-		this.vbox1.Add(this.EbSingIn);
-		var headerChild = (Gtk.Box.BoxChild)this.vbox1[this.EbSingIn];
+		this.EbSignIn.Add(this.lblSignIn);
+		this.vbox1.Add(this.EbSignIn);
+		var headerChild = (Gtk.Box.BoxChild)this.vbox1[this.EbSignIn];
 		headerChild.Position = 0;
 		headerChild.Expand = false;
 		headerChild.Fill = false;

@@ -1,7 +1,6 @@
 using System;
 
-/* Contains what seem to be tiny C# extension methods. Convenience, mind as well use
- * that they are intended for. */
+/* Small extension methods. */
 namespace SM {
 
 public static class StringUtilExtensions

@@ -73,7 +73,7 @@ namespace SM
             EventHandler<TasksGridItemEventArgs> h = this.RowClicked;
             if (h != null)
             {
-                h(this, new TasksGridItemEventArgs() { });
+                h(this, new TasksGridItemEventArgs());
             }
         }
 

@@ -87,8 +87,6 @@ namespace SM
 
 			this.SignOutAction.Activated += (sender, e) => { SignOutClicked?.Invoke(sender, e); };
 
-			var m = (MenuItem)mMenu.Children[0];
-
 			this.TodayStats.RowClicked += (sender, args) => { NoteAndButtons.RunWithNoteAndProject(args.Note, args.ProjectID); };
 			this.TodayStats.ViewOnline += (sender, e) => { GoToWebsite(); };
 

@@ -31,7 +31,7 @@ namespace SM.Tools
                     form.ShowMessage("The error report could not be sent: " + ex.Message, "Error report", MessageBoxType.Error);
                     return;
                 }
-                form.ShowMessage("The error report has been sent. Thank you.", "Error report", MessageBoxType.Informiation);
+                form.ShowMessage("The error report has been sent. Thank you.", "Error report", MessageBoxType.Information);
             };
             form.Show();
         }

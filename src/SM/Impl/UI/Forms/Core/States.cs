@@ -23,7 +23,7 @@ namespace SM.Impl.UI.Forms.Core
 
     public enum MessageBoxType
     {
-        Informiation,
+        Information,
         Error
     }
 

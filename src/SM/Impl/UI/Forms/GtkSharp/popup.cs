@@ -96,10 +96,10 @@ namespace SM.Impl.UI.Forms.GtkSharp
                 Gtk.MessageType.Info,
                 Gtk.ButtonsType.OkCancel,
                 message);
-            var rez = di.Run ();
+            var response = di.Run ();
             di.Destroy ();
             // Only OK counts as consent; Cancel or closing the dialog returns false.
-            return rez == (int)Gtk.ResponseType.Ok;
+            return response == (int)Gtk.ResponseType.Ok;
         }
     }
 

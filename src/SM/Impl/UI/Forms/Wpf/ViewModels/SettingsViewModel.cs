@@ -28,7 +28,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
             {
                 string name = "HotKeysEnabled";
                 if (!changes.ContainsKey(name))
-                    return settigs.GetValue<bool>(name);
+                    return settings.GetValue<bool>(name);
                 return changes[name];
             }
             set
@@ -44,7 +44,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
                 string name = "AutoStartTracking";
 
                 if (!changes.ContainsKey(name))
-                    return settigs.GetValue<bool>(name);
+                    return settings.GetValue<bool>(name);
                 return changes[name];
             }
             set
@@ -79,7 +79,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
                 string name = "ShowScreenshotNotifications";
 
                 if (!changes.ContainsKey(name))
-                    return settigs.GetValue<bool>(name);
+                    return settings.GetValue<bool>(name);
                 return changes[name];
 
             }
@@ -96,7 +96,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
                 string name = "HideFromTaskBar";
 
                 if (!changes.ContainsKey(name))
-                    return settigs.GetValue<bool>(name);
+                    return settings.GetValue<bool>(name);
                 return changes[name];
             }
             set
@@ -178,7 +178,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
         public ICommand Cancel { get; set; }
 
         private readonly IWorkflow workflow;
-        private IVarsRepository settigs;
+        private IVarsRepository settings;
         /// <summary>
         /// Maps a property name to its unsaved value. A missing key means the stored setting is
         /// shown.
@@ -193,7 +193,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
         public SettingsViewModel()
         {
             workflow = SMApplication.Container.GetInstance<IWorkflow>();
-            settigs = SMApplication.Container.GetInstance<IVarsRepository>();
+            settings = SMApplication.Container.GetInstance<IVarsRepository>();
             hotkeyManager = SMApplication.Container.GetInstance<IHotkeyManager>();
             // Each hotkey model is wrapped, and every wrapper's changes re-run conflict checking
             // across all rows.
@@ -268,7 +268,7 @@ namespace SM.Impl.UI.Forms.Wpf.ViewModels
             }
             foreach (var change in changes)
             {
-                settigs.SetValue(change.Key, change.Value);
+                settings.SetValue(change.Key, change.Value);
                 switch (change.Key)
                 {
                     case "HotKeysEnabled":
